@@ -18,7 +18,7 @@ namespace pac9093WNet
         /// entry, so a missing DLL surfaces as DllNotFoundException at that first call, not when
         /// the class loads.
         /// </summary>
-        private class LANNOTRA
+        private class NativeMethods
         {
             [DllImport("pac_i9093W.dll")]
             public static extern Int16 pac_i9093W_GetFirmwareVersion(int Slot);
@@ -88,12 +88,12 @@ namespace pac9093WNet
 
         public static Int16 LibVersion()
         {
-            return LANNOTRA.pac_i9093W_GetLibVersion();
+            return NativeMethods.pac_i9093W_GetLibVersion();
         }
 
         public static Int16 FirmwareVersion(int slot)
         {
-            return LANNOTRA.pac_i9093W_GetFirmwareVersion(slot);
+            return NativeMethods.pac_i9093W_GetFirmwareVersion(slot);
         }
 
         public static string LibDate()
@@ -101,7 +101,7 @@ namespace pac9093WNet
             // The native call receives only the array pointer and no length, so this 32-byte
             // buffer is the whole space it may write the date into.
             byte[] libDateTimeStamp = new Byte[32];
-            pac9093W.LANNOTRA.pac_i9093W_GetLibDate(libDateTimeStamp);
+            pac9093W.NativeMethods.pac_i9093W_GetLibDate(libDateTimeStamp);
 
             return AscArr2Str(libDateTimeStamp);
         }
@@ -111,45 +111,45 @@ namespace pac9093WNet
         /// </summary>
         public static Int16 Init(int slot)
         {
-            return LANNOTRA.pac_i9093W_Init(slot);
+            return NativeMethods.pac_i9093W_Init(slot);
         }
 
         public static Int16 SetChannelMode(int Slot, int Channel, int Mode)
         {
-            return LANNOTRA.pac_i9093W_SetMode(Slot, Channel, Mode);
+            return NativeMethods.pac_i9093W_SetMode(Slot, Channel, Mode);
         }
 
         public static Int16 ReadChannelMode(int Slot, int Channel, ref int Mode)
         {
-            return LANNOTRA.pac_i9093W_GetMode(Slot, Channel, ref Mode);
+            return NativeMethods.pac_i9093W_GetMode(Slot, Channel, ref Mode);
         }
 
         public static Int16 ReadXor(int Slot, int Channel, ref int XorReg)
         {
-            return LANNOTRA.pac_i9093W_GetXOR(Slot, Channel, ref XorReg);
+            return NativeMethods.pac_i9093W_GetXOR(Slot, Channel, ref XorReg);
         }
 
         public static Int16 SetXor(int Slot, int Channel, int XorReg)
         {
-            return LANNOTRA.pac_i9093W_SetXOR(Slot, Channel, XorReg);
+            return NativeMethods.pac_i9093W_SetXOR(Slot, Channel, XorReg);
         }
 
         public static Int16 SetPreset(int Slot, int Channel, int Preset)
         {
-            return LANNOTRA.pac_i9093W_SetPresetValue(Slot, Channel, Preset);
+            return NativeMethods.pac_i9093W_SetPresetValue(Slot, Channel, Preset);
         }
 
         public static Int16 GetPreset(int Slot, int Channel, ref int Preset)
         {
-            return LANNOTRA.pac_i9093W_GetPresetValue(Slot, Channel, ref Preset);
+            return NativeMethods.pac_i9093W_GetPresetValue(Slot, Channel, ref Preset);
         }
         public static Int16 SetLowPassFilter(int Slot, int Channel, int filter)
         {
-            return LANNOTRA.pac_i9093W_SetLowPassFilter(Slot, Channel, filter);
+            return NativeMethods.pac_i9093W_SetLowPassFilter(Slot, Channel, filter);
         }
         public static Int16 GetLowPassFilter(int Slot, int Channel, ref int filter)
         {
-            return LANNOTRA.pac_i9093W_GetLowPassFilter(Slot, Channel, ref filter);
+            return NativeMethods.pac_i9093W_GetLowPassFilter(Slot, Channel, ref filter);
         }
         /// <summary>
         /// The count is a signed 32-bit value, so counts past int.MaxValue appear as negative
@@ -161,7 +161,7 @@ namespace pac9093WNet
             // The count is read into a local first and copied to the caller only after the call
             // returns, so the caller's variable is always assigned, even when the status code
             // shows a failure.
-            Int16 iRet = LANNOTRA.pac_i9093W_Read32BitEncoder(Slot, Channel, ref val);
+            Int16 iRet = NativeMethods.pac_i9093W_Read32BitEncoder(Slot, Channel, ref val);
             EncoderVal = val;
 
             return iRet;
@@ -172,7 +172,7 @@ namespace pac9093WNet
         /// </summary>
         public static void ResetEncoder(int Slot, int Channel)
         {
-            LANNOTRA.pac_i9093W_ResetEncoder(Slot, Channel);
+            NativeMethods.pac_i9093W_ResetEncoder(Slot, Channel);
         }
         /// <summary>
         /// Each of A_Status, B_Status and C_Status is an output written by the driver for the given
@@ -181,7 +181,7 @@ namespace pac9093WNet
         public static Int16 ReadLineStatus(int Slot, int Channel, ref int A_Status, ref int B_Status, ref int C_Status)
         {
 
-            return LANNOTRA.pac_i9093W_GetLineStatus(Slot, Channel, ref A_Status, ref B_Status, ref C_Status);
+            return NativeMethods.pac_i9093W_GetLineStatus(Slot, Channel, ref A_Status, ref B_Status, ref C_Status);
         }
         /// <summary>
         /// As with ResetEncoder, the native status code is dropped, and C_Status keeps whatever
@@ -189,7 +189,7 @@ namespace pac9093WNet
         /// </summary>
         public static void ReadIndex(int Slot, int Channel, ref int C_Status)
         {
-            LANNOTRA.pac_i9093W_GetIndex(Slot, Channel, ref C_Status);
+            NativeMethods.pac_i9093W_GetIndex(Slot, Channel, ref C_Status);
         }
 
         /// <summary>
@@ -199,13 +199,13 @@ namespace pac9093WNet
         public static Int16 ReadLatchedPosition(int slot, int ch, ref int Data32)
         {
             // pac_i9093W_ReadLatchedPosition
-            return LANNOTRA.pac_i9093W_ReadLatchedPosition(slot, ch, ref Data32);
+            return NativeMethods.pac_i9093W_ReadLatchedPosition(slot, ch, ref Data32);
         }
 
         public static Int16 ReadNextPosition(int slot, int ch, ref int Data32)
         {
             // pac_i9093W_ReadNextPosition
-            return LANNOTRA.pac_i9093W_ReadNextPosition(slot, ch, ref Data32);
+            return NativeMethods.pac_i9093W_ReadNextPosition(slot, ch, ref Data32);
         }
 
         /// <summary>
@@ -214,25 +214,25 @@ namespace pac9093WNet
         public static Int16 SetExTrigMode(int slot, int ch, byte Mode)
         {
             // pac_i9093W_SetExTrigMode
-            return LANNOTRA.pac_i9093W_SetExTrigMode(slot, ch, Mode);
+            return NativeMethods.pac_i9093W_SetExTrigMode(slot, ch, Mode);
         }
 
         public static Int16 GetExTrigMode(int slot, int ch, ref byte Mode)
         {
             // pac_i9093W_GetExTrigMode
-            return LANNOTRA.pac_i9093W_GetExTrigMode(slot, ch, ref Mode);
+            return NativeMethods.pac_i9093W_GetExTrigMode(slot, ch, ref Mode);
         }
 
         public static Int16 SetExSignal(int slot, byte Edge)
         {
             // pac_i9093W_SetExSignal
-            return LANNOTRA.pac_i9093W_SetExSignal(slot, Edge);
+            return NativeMethods.pac_i9093W_SetExSignal(slot, Edge);
         }
 
         public static Int16 GetExSignal(int slot, ref byte Edge)
         {
             // pac_i9093W_GetExSignal
-            return LANNOTRA.pac_i9093W_GetExSignal(slot, ref Edge);
+            return NativeMethods.pac_i9093W_GetExSignal(slot, ref Edge);
         }
 
         /// <summary>
@@ -241,24 +241,24 @@ namespace pac9093WNet
         public static Int16 SetFirstTrigPosition(int slot, int ch, int Position)
         {
             // pac_i9093W_SetFirstTrigPosition
-            return LANNOTRA.pac_i9093W_SetFirstTrigPosition(slot, ch, Position);
+            return NativeMethods.pac_i9093W_SetFirstTrigPosition(slot, ch, Position);
         }
 
         public static Int16 GetFirstTrigPosition(int slot, int ch, ref int Position)
         {
             // pac_i9093W_GetFirstTrigPosition
-            return LANNOTRA.pac_i9093W_GetFirstTrigPosition(slot, ch, ref Position);
+            return NativeMethods.pac_i9093W_GetFirstTrigPosition(slot, ch, ref Position);
         }
         public static Int16 SetTrigDistance(int slot, int ch, int Distance)
         {
             // pac_i9093W_SetTrigDistance
-            return LANNOTRA.pac_i9093W_SetTrigDistance(slot, ch, Distance);
+            return NativeMethods.pac_i9093W_SetTrigDistance(slot, ch, Distance);
         }
 
         public static Int16 GetTrigDistance(int slot, int ch, ref int Distance)
         {
             // pac_i9093W_GetTrigDistance
-            return LANNOTRA.pac_i9093W_GetTrigDistance(slot, ch, ref Distance);
+            return NativeMethods.pac_i9093W_GetTrigDistance(slot, ch, ref Distance);
         }
 
         /// <summary>
@@ -267,31 +267,31 @@ namespace pac9093WNet
         public static Int16 SetPreTriggerSteps(int slot, int ch, byte Steps)
         {
             // pac_i9093W_SetPreTriggerSteps
-            return LANNOTRA.pac_i9093W_SetPreTriggerSteps(slot, ch, Steps);
+            return NativeMethods.pac_i9093W_SetPreTriggerSteps(slot, ch, Steps);
         }
 
         public static Int16 GetPreTriggerSteps(int slot, int ch, ref byte Steps)
         {
             // pac_i9093W_GetPreTriggerSteps
-            return LANNOTRA.pac_i9093W_GetPreTriggerSteps(slot, ch, ref Steps);
+            return NativeMethods.pac_i9093W_GetPreTriggerSteps(slot, ch, ref Steps);
         }
 
         public static Int16 ConfigTriggerOut(int slot, int ch, byte enStatus)
         {
             // pac_i9093W_ConfigTriggerOut
-            return LANNOTRA.pac_i9093W_ConfigTriggerOut(slot, ch, enStatus);
+            return NativeMethods.pac_i9093W_ConfigTriggerOut(slot, ch, enStatus);
         }
 
         public static Int16 GetTriggerOutConfig(int slot, int ch, ref byte enStatus)
         {
             // pac_i9093W_GetTriggerOutConfig
-            return LANNOTRA.pac_i9093W_GetTriggerOutConfig(slot, ch, ref enStatus);
+            return NativeMethods.pac_i9093W_GetTriggerOutConfig(slot, ch, ref enStatus);
         }
 
         public static Int16 ClearNextPosition(int slot, int ch)
         {
             // pac_i9093W_ClearNextPosition
-            return LANNOTRA.pac_i9093W_ClearNextPosition(slot, ch);
+            return NativeMethods.pac_i9093W_ClearNextPosition(slot, ch);
         }
 
         private static string AscArr2Str(byte[] b)
