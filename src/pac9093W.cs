@@ -101,7 +101,7 @@ namespace pac9093WNet
             // The native call receives only the array pointer and no length, so this 32-byte
             // buffer is the whole space it may write the date into.
             byte[] libDateTimeStamp = new Byte[32];
-            pac9093W.NativeMethods.pac_i9093W_GetLibDate(libDateTimeStamp);
+            NativeMethods.pac_i9093W_GetLibDate(libDateTimeStamp);
 
             return AscArr2Str(libDateTimeStamp);
         }
@@ -299,7 +299,7 @@ namespace pac9093WNet
           // ASCII to UTF-16 conversion keeps every byte, including trailing zeros, so unused
           // buffer space becomes NUL characters at the end of the returned string; bytes above
           // 0x7F become the ASCII replacement character '?'.
-          byte[] unicodeBytes = Encoding.Convert(Encoding.ASCII, Encoding.Unicode, (b));
+          byte[] unicodeBytes = Encoding.Convert(Encoding.ASCII, Encoding.Unicode, b);
           return UnicodeEncoding.Unicode.GetString(unicodeBytes, 0, unicodeBytes.Length);
         }
 
